@@ -55,6 +55,8 @@ public class PauseMenu : MonoBehaviour
         GUI.Box(new Rect((float)(Screen.width / 2 - 100), (float)(Screen.height / 2 - 100), 250f, 200f), "Pause Menu");
         if (GUI.Button(new Rect((float)(Screen.width / 2 - 100), (float)(Screen.height / 2 - 50), 250f, 50f), "Start Over"))
             Application.LoadLevel(mainMenuSceneName);
+        if (GUI.Button(new Rect((float)(Screen.width / 2 - 100), (float)(Screen.height / 2), 250f, 50f), "Graphics"))
+            showGraphicsDropDown = !showGraphicsDropDown;
         if (GUI.Button(new Rect((float)(Screen.width / 2 - 100), (float)(Screen.height / 2 + 50), 250f, 50f), "Quit Game"))
             Application.Quit();
         // Quality buttons are drawn only while showGraphicsDropDown is set.

@@ -314,6 +314,7 @@ public class ZombieBasicBehavior : MonoBehaviour
             {
                 audio.clip = stressSounds[UnityEngine.Random.Range(0, stressSounds.Length)];
                 audio.Play();
+                Zombie.animation.CrossFade("attack1", 0.1f);
                 Zombie.animation["attack1"].speed = ZombieCreator.ZombieVelocity;
             }
 
