@@ -35,7 +35,7 @@ public static class Program
 
     /// <summary>
     /// The screen as text: status, texts, 3D texts, the controls drawn last frame, then every
-    /// object with a renderer at its screen point.
+    /// object with a renderer at its screen point and depth.
     /// </summary>
     public static string Show()
     {
@@ -59,7 +59,8 @@ public static class Program
                 screen.Append(" playing " + o.animation.playing);
             if (o.renderer.material.mainTexture != null)
                 screen.Append(" texture " + o.renderer.material.mainTexture.name);
-            screen.AppendLine();
+            // The camera is orthographic, so motion toward it shows only in the depth.
+            screen.AppendLine($" depth {Math.Round(p.z, 1)}");
         }
         return screen.ToString();
     }

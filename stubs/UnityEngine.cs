@@ -669,18 +669,11 @@ namespace UnityEngine
         static bool Gone(GameObject o) => o.dead || o.transform.parent != null && Gone(o.transform.parent.gameObject);
 
         /// <summary>
-        /// One frame of the given real seconds.
+        /// Awake, then Start, for every new component: those made between frames before the
+        /// updates, those made by an update in the same frame after them.
         /// </summary>
-        public static void Step(float seconds)
+        static void StartNew()
         {
-            Time.deltaTime = seconds * Time.timeScale;
-            if (Input.down && Camera.main != null)
-                (pressed = under)?.SendMessage("OnMouseDown");
-            if (Input.up)
-                pressed?.SendMessage("OnMouseUp");
-            foreach (var m in scripts.Where(m => m.started))
-                Call(m, "Update");
-            // New components start in the frame they were made in, after the updates.
             while (fresh.Count > 0)
             {
                 var born = fresh.ToArray();
@@ -693,6 +686,22 @@ namespace UnityEngine
                     m.started = true;
                 }
             }
+        }
+
+        /// <summary>
+        /// One frame of the given real seconds.
+        /// </summary>
+        public static void Step(float seconds)
+        {
+            Time.deltaTime = seconds * Time.timeScale;
+            if (Input.down && Camera.main != null)
+                (pressed = under)?.SendMessage("OnMouseDown");
+            if (Input.up)
+                pressed?.SendMessage("OnMouseUp");
+            StartNew();
+            foreach (var m in scripts.Where(m => m.started))
+                Call(m, "Update");
+            StartNew();
             Time.time += Time.deltaTime;
             var waiting = routines.ToArray();
             routines.Clear();
