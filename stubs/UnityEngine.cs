@@ -221,7 +221,7 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r, g, b, a;
+        public float r, g, b;
     }
 
     public struct Ray
@@ -456,7 +456,6 @@ namespace UnityEngine
     public class Material
     {
         public Texture mainTexture;
-        public Color color;
     }
 
     public class Renderer : Component
@@ -466,7 +465,7 @@ namespace UnityEngine
         internal override Component Clone()
         {
             var r = (Renderer)base.Clone();
-            r.material = new Material { mainTexture = material.mainTexture, color = material.color };
+            r.material = new Material { mainTexture = material.mainTexture };
             return r;
         }
     }
@@ -485,7 +484,7 @@ namespace UnityEngine
 
     public class Light : Component
     {
-        public Color color = new Color { r = 1, g = 1, b = 1, a = 1 };
+        public Color color = new Color { r = 1, g = 1, b = 1 };
     }
 
     public class GUIText : Component
@@ -499,16 +498,19 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Plays nothing: it keeps the clip it was told to play.
+    /// Plays nothing: there is no sound device.
     /// </summary>
     public class AudioSource : Component
     {
         public AudioClip clip;
-        public AudioClip playing;
 
-        public void Play() => playing = clip;
+        public void Play()
+        {
+        }
 
-        public void Stop() => playing = null;
+        public void Stop()
+        {
+        }
 
         public void PlayOneShot(AudioClip shot)
         {

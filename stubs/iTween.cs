@@ -64,7 +64,7 @@ public class iTween : MonoBehaviour
         if (kind == "move")
             transform.position = from + (new Vector3(To("x", from.x), To("y", from.y), To("z", from.z)) - from) * k;
         else if (kind == "color")
-            light.color = new Color { r = start.r + (To("r", start.r) - start.r) * k, g = start.g + (To("g", start.g) - start.g) * k, b = start.b + (To("b", start.b) - start.b) * k, a = start.a };
+            light.color = new Color { r = start.r + (To("r", start.r) - start.r) * k, g = start.g + (To("g", start.g) - start.g) * k, b = start.b + (To("b", start.b) - start.b) * k };
         else
         {
             // Takes back the last offset before the next, so shakes on one target add up and undo.
