@@ -9,8 +9,8 @@ public class GetRandomTexture : MonoBehaviour
 
     public virtual void Awake()
     {
-        // Ceil then minus one turns the value into an index; 3 textures and 0.5 give 2 - 1 = 1.
-        this.rndNr = Mathf.Ceil(Random.value * (float)this.textures.Length);
+        // A number from 1 to Length, minus one, is an index; 3 textures give 0, 1 or 2.
+        this.rndNr = Random.Range(1, this.textures.Length + 1);
         this.rndNr -= 1f;
         ((Component)this).renderer.material.mainTexture = this.textures[(int)this.rndNr];
     }

@@ -149,7 +149,7 @@ public class Raycast : MonoBehaviour
                     // The shot sound plays only while reserve ammo remains.
                     if (ammo > 0)
                     {
-                        this.rndNr = Mathf.Ceil(Random.value * (float)this.bulletSound.Length) - 1;
+                        this.rndNr = Random.Range(0, this.bulletSound.Length);
                         ((Component)this).audio.PlayOneShot(this.bulletSound[(int)this.rndNr]);
                     }
                 }

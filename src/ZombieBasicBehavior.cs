@@ -15,7 +15,7 @@ public class ZombieBasicBehavior : MonoBehaviour
     public BoxCollider myBoxCollider;
     public GameObject blood;
     public int HP = 3;
-    public int HPCD;
+    public float HPCD;
     public GameObject Zombie;
     public GameObject[] createThis;
     public GameObject finishLine;
@@ -58,9 +58,8 @@ public class ZombieBasicBehavior : MonoBehaviour
             zombieState = 0;
         else
             zombieState = 2;
-        // Ceil then minus one maps Random.value to an index from 0 to Length-1; a value of exactly
-        // 0 gives -1 and an out-of-range index.
-        rndNr = Mathf.Ceil(UnityEngine.Random.value * createThis.Length);
+        // A number from 1 to Length, minus one, is an index from 0 to Length-1.
+        rndNr = UnityEngine.Random.Range(1, createThis.Length + 1);
         rndNr -= 1;
         Zombie = (GameObject)UnityEngine.Object.Instantiate(createThis[(int)rndNr], transform.position, transform.rotation);
         // Parenting the model makes it follow this object's Translate calls while its own
@@ -89,11 +88,12 @@ public class ZombieBasicBehavior : MonoBehaviour
         else
         {
             if (HPCD > 0)
-                HPCD = (int)(HPCD - UnityEngine.Time.deltaTime);
+                HPCD = HPCD - UnityEngine.Time.deltaTime;
             stateChangerCD -= UnityEngine.Time.deltaTime;
             if (!(stateChangerCD >= 0))
             {
                 stateChangerCD = 1.5f + UnityEngine.Random.value;
+                newZombieState = zombieState;
                 if (zombieState == 0)
                 {
                     zombieState = 0;
@@ -184,9 +184,8 @@ public class ZombieBasicBehavior : MonoBehaviour
                     newZombieState = 1;
                 if (zombieState == 10 || zombieState == 11)
                 {
-                    // Ceil of Random.value times 2, plus 9, picks 10 or 11, so attackers alternate
-                    // between the two attacks.
-                    newZombieState = (int)(Mathf.Ceil(UnityEngine.Random.value * 2) + 9);
+                    // Picks 10 or 11, so attackers alternate between the two attacks.
+                    newZombieState = UnityEngine.Random.Range(10, 12);
                     stateChangerCD = 0.5f;
                 }
 
@@ -328,12 +327,11 @@ public class ZombieBasicBehavior : MonoBehaviour
 
             if (zombieState == 12)
                 UnityEngine.MonoBehaviour.print("fucking NO RUNNING!");
-            // Past z 10 the zombie holds at the line, attacking, and drains 0.1 health every
-            // frame, so the loss depends on frame rate.
+            // Past z 10 the zombie holds at the line, attacking, and drains 5 health a second.
             if (!(Zombie.transform.position.z <= 10))
             {
                 zombieState = 11;
-                ZombieCreator.health -= 0.1f;
+                ZombieCreator.health -= 5 * UnityEngine.Time.deltaTime;
             }
         }
     }
@@ -350,12 +348,12 @@ public class ZombieBasicBehavior : MonoBehaviour
             stateChangerCD = 0.01f;
         }
 
-        if (other.name.Contains("KillBox"))
+        if (other.name.Contains("KillBox") && !walkingGhost)
             killZombie((float)0);
         if (other.tag == "explo")
         {
             UnityEngine.Object.Instantiate(blood, transform.position, transform.rotation);
-            rndNr = Mathf.Ceil(UnityEngine.Random.value * hitSounds.Length);
+            rndNr = UnityEngine.Random.Range(1, hitSounds.Length + 1);
             rndNr -= 1;
             audio.PlayOneShot(hitSounds[(int)rndNr]);
             // The last hit plays the fall-back death and starts it on the next frame; killZombie
@@ -371,8 +369,8 @@ public class ZombieBasicBehavior : MonoBehaviour
             {
                 stateChangerCD = 0.7f;
                 // Picks 8 or 9, the two hit reactions.
-                zombieState = (int)(7 + Mathf.Ceil(UnityEngine.Random.value * 2));
-                HPCD = (int)hitCooldown;
+                zombieState = UnityEngine.Random.Range(8, 10);
+                HPCD = hitCooldown;
                 HP--;
             }
 

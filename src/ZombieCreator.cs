@@ -126,8 +126,8 @@ public class ZombieCreator : MonoBehaviour
                 ZombieVelocity += 0.2f;
                 if (!(ZombieVelocity < 2))
                     ZombieVelocity = 2;
-                // Adds 0.1 per level until the value exceeds 1, then holds at 1.
-                if (!(levelRunners > 1f))
+                // Adds 0.1 per level until the value reaches 1, then holds at 1.
+                if (!(levelRunners >= 1f))
                     levelRunners += 0.1f;
                 else
                     levelRunners = 1f;
@@ -145,7 +145,7 @@ public class ZombieCreator : MonoBehaviour
                 levelHold = false;
                 // Gives a pause of twice the spawn interval before the next wave.
                 CD = speedUpper * 2;
-                rndNr = Mathf.Ceil(UnityEngine.Random.value * explodeObjects.Length);
+                rndNr = UnityEngine.Random.Range(1, explodeObjects.Length + 1);
                 rndNr -= 1;
                 UnityEngine.Object.Instantiate(explodeObjects[(int)rndNr], new Vector3(transform.position.x + 15, transform.position.y, transform.position.z - 5), transform.rotation);
                 UnityEngine.Object.Instantiate(explodeObjects[(int)rndNr], new Vector3(transform.position.x - 15, transform.position.y, transform.position.z - 5), transform.rotation);
@@ -162,7 +162,7 @@ public class ZombieCreator : MonoBehaviour
                 levelHold = true;
             if (!(CD >= 0) && !levelHold)
             {
-                rndNr = Mathf.Ceil(UnityEngine.Random.value * createThis.Length);
+                rndNr = UnityEngine.Random.Range(1, createThis.Length + 1);
                 rndNr -= 1;
                 // Each spawn clears the bomb flag, so a zombie spawned during the bomb's half
                 // second is not killed.
@@ -186,7 +186,7 @@ public class ZombieCreator : MonoBehaviour
     public virtual void bomb()
     {
         audio.PlayOneShot(exploSound);
-        rndNr = Mathf.Ceil(UnityEngine.Random.value * explodeObjects.Length);
+        rndNr = UnityEngine.Random.Range(1, explodeObjects.Length + 1);
         rndNr -= 1;
         UnityEngine.Object.Instantiate(explodeObjects[(int)rndNr], new Vector3(transform.position.x - 0, transform.position.y, transform.position.z + 10), transform.rotation);
         iTween.ShakeRotation(thecamera, new Vector3(1.9f, 0.1f, 0.1f), 0.2f);

@@ -236,11 +236,6 @@ namespace UnityEngine
         public Rigidbody rigidbody;
     }
 
-    public static class Mathf
-    {
-        public static float Ceil(float f) => MathF.Ceiling(f);
-    }
-
     public static class Random
     {
         static System.Random generator = new System.Random();

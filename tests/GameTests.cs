@@ -57,6 +57,13 @@ public class GameTests
         var models = Program.Show().Split('\n').Where(l => l.StartsWith("object ZombieModel(Clone)")).ToArray();
         Assert.True(models.Length >= 5);
         Assert.All(models, l => Assert.Contains(" playing ", l));
+        // The newest has not rolled yet; a roll below 20 keeps it walking.
+        var walker = Zombies.OrderBy(z => z.transform.position.z).First();
+        Assert.Equal(2, walker.zombieState);
+        walker.stateChangerCD = 0;
+        UnityEngine.Random.seed = 1;
+        walker.Update();
+        Assert.Equal(2, walker.zombieState);
         var z = Front.transform.position.z;
         Wait(1);
         Assert.True(Front.transform.position.z > z);
@@ -78,15 +85,18 @@ public class GameTests
     }
 
     [Fact]
-    public void EachHitTakesOneHpAndTheLastKills()
+    public void AHitTakesOneHpThenGivesAGraceAndTheLastKills()
     {
         Wait(3);
         var zombie = Front;
         Click(OnScreen(zombie.gameObject));
         Assert.Equal(2, zombie.HP);
         Assert.Contains(Engine.objects, o => o.name == "Blood(Clone)");
+        Wait(0.1f);
+        Click(OnScreen(zombie.gameObject));
+        Assert.Equal(2, zombie.HP);
         Input.SetButton(true);
-        Wait(0.3f);
+        Wait(1);
         Input.SetButton(false);
         Wait(0.1f);
         Assert.Equal("fallBack", zombie.Zombie.animation.playing);
@@ -139,9 +149,12 @@ public class GameTests
         Assert.Equal(held, zombie.transform.position.z);
         Assert.Equal(100, ZombieCreator.health);
         zombie.transform.position = new Vector3(-1.5f, 0, 10.5f);
+        for (int i = 0; i < 100; i++)
+            Engine.Step(0.01f);
+        Assert.Equal(95, ZombieCreator.health, 3);
         Wait(3);
         Assert.Contains("<color=#707070ff>", Line("text health"));
-        Wait(17.5f);
+        Wait(16.5f);
         Assert.Equal("text LevelMessage: INFECTED!", Line("text LevelMessage"));
         Wait(2);
         Assert.StartsWith("scene playAgain", Program.Show());
