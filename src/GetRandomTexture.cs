@@ -9,9 +9,7 @@ public class GetRandomTexture : MonoBehaviour
 
     public virtual void Awake()
     {
-        // A number from 1 to Length, minus one, is an index; 3 textures give 0, 1 or 2.
-        this.rndNr = Random.Range(1, this.textures.Length + 1);
-        this.rndNr -= 1f;
+        this.rndNr = Random.Range(0, this.textures.Length);
         ((Component)this).renderer.material.mainTexture = this.textures[(int)this.rndNr];
     }
 

@@ -58,9 +58,7 @@ public class ZombieBasicBehavior : MonoBehaviour
             zombieState = 0;
         else
             zombieState = 2;
-        // A number from 1 to Length, minus one, is an index from 0 to Length-1.
-        rndNr = UnityEngine.Random.Range(1, createThis.Length + 1);
-        rndNr -= 1;
+        rndNr = UnityEngine.Random.Range(0, createThis.Length);
         Zombie = (GameObject)UnityEngine.Object.Instantiate(createThis[(int)rndNr], transform.position, transform.rotation);
         // Parenting the model makes it follow this object's Translate calls while its own
         // animations play.
@@ -353,8 +351,7 @@ public class ZombieBasicBehavior : MonoBehaviour
         if (other.tag == "explo")
         {
             UnityEngine.Object.Instantiate(blood, transform.position, transform.rotation);
-            rndNr = UnityEngine.Random.Range(1, hitSounds.Length + 1);
-            rndNr -= 1;
+            rndNr = UnityEngine.Random.Range(0, hitSounds.Length);
             audio.PlayOneShot(hitSounds[(int)rndNr]);
             // The last hit plays the fall-back death and starts it on the next frame; killZombie
             // is called from the state machine.

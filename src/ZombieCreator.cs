@@ -145,8 +145,7 @@ public class ZombieCreator : MonoBehaviour
                 levelHold = false;
                 // Gives a pause of twice the spawn interval before the next wave.
                 CD = speedUpper * 2;
-                rndNr = UnityEngine.Random.Range(1, explodeObjects.Length + 1);
-                rndNr -= 1;
+                rndNr = UnityEngine.Random.Range(0, explodeObjects.Length);
                 UnityEngine.Object.Instantiate(explodeObjects[(int)rndNr], new Vector3(transform.position.x + 15, transform.position.y, transform.position.z - 5), transform.rotation);
                 UnityEngine.Object.Instantiate(explodeObjects[(int)rndNr], new Vector3(transform.position.x - 15, transform.position.y, transform.position.z - 5), transform.rotation);
                 iTween.ShakeRotation(thecamera, new Vector3(1.9f, 0.1f, 0.1f), 0.5f);
@@ -162,8 +161,7 @@ public class ZombieCreator : MonoBehaviour
                 levelHold = true;
             if (!(CD >= 0) && !levelHold)
             {
-                rndNr = UnityEngine.Random.Range(1, createThis.Length + 1);
-                rndNr -= 1;
+                rndNr = UnityEngine.Random.Range(0, createThis.Length);
                 // Each spawn clears the bomb flag, so a zombie spawned during the bomb's half
                 // second is not killed.
                 ZombieInstaKill = false;
@@ -186,8 +184,7 @@ public class ZombieCreator : MonoBehaviour
     public virtual void bomb()
     {
         audio.PlayOneShot(exploSound);
-        rndNr = UnityEngine.Random.Range(1, explodeObjects.Length + 1);
-        rndNr -= 1;
+        rndNr = UnityEngine.Random.Range(0, explodeObjects.Length);
         UnityEngine.Object.Instantiate(explodeObjects[(int)rndNr], new Vector3(transform.position.x - 0, transform.position.y, transform.position.z + 10), transform.rotation);
         iTween.ShakeRotation(thecamera, new Vector3(1.9f, 0.1f, 0.1f), 0.2f);
         // The flag stays on for half a second, set back off by the tween's oncomplete, so zombies
