@@ -8,7 +8,7 @@ public class BodyCountDisplayer : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		((GUIText)((Component)this).gameObject.GetComponent(typeof(GUIText))).text = "BODY COUNT: " + ZombieBasicBehavior.BodyCount.ToString();
+		((GUIText)gameObject.GetComponent(typeof(GUIText))).text = "BODY COUNT: " + ZombieBasicBehavior.BodyCount.ToString();
 	}
 
 	public virtual void Update()

@@ -10,7 +10,7 @@ public class GetRandomTexture : MonoBehaviour
     public virtual void Awake()
     {
         this.rndNr = Random.Range(0, this.textures.Length);
-        ((Component)this).renderer.material.mainTexture = this.textures[(int)this.rndNr];
+        renderer.material.mainTexture = this.textures[(int)this.rndNr];
     }
 
     public virtual void Update()

@@ -11,24 +11,24 @@ public class GrenadeBehavior : MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        ((Rigidbody)((Component)this).gameObject.GetComponent(typeof(Rigidbody))).useGravity = false;
+        ((Rigidbody)gameObject.GetComponent(typeof(Rigidbody))).useGravity = false;
     }
 
     public virtual void Update()
     {
-        ((Component)this).gameObject.transform.Rotate(new Vector3(0.0f, 0.5f, 0.0f));
+        gameObject.transform.Rotate(new Vector3(0.0f, 0.5f, 0.0f));
     }
 
     public virtual IEnumerator lobGrenade()
     {
-        ((Rigidbody)((Component)this).gameObject.GetComponent(typeof(Rigidbody))).useGravity = true;
-        ((Rigidbody)((Component)this).gameObject.GetComponent(typeof(Rigidbody))).AddForce(new Vector3(40f, 150f, -190f));
-        ((Rigidbody)((Component)this).gameObject.GetComponent(typeof(Rigidbody))).AddTorque(new Vector3(60f, 150f, -190f));
+        ((Rigidbody)gameObject.GetComponent(typeof(Rigidbody))).useGravity = true;
+        ((Rigidbody)gameObject.GetComponent(typeof(Rigidbody))).AddForce(new Vector3(40f, 150f, -190f));
+        ((Rigidbody)gameObject.GetComponent(typeof(Rigidbody))).AddTorque(new Vector3(60f, 150f, -190f));
         // Two seconds after the throw, bomb the zombie line, then clear the flag so another
         // grenade may appear.
         yield return new WaitForSeconds(2f);
         ((ZombieCreator)GameObject.Find("ZombieLine").GetComponent(typeof(ZombieCreator))).bomb();
         ZombieCreator.grenadeInScene = false;
-        Object.Destroy(((Component)this).gameObject);
+        Object.Destroy(gameObject);
     }
 }

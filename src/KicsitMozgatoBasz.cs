@@ -10,33 +10,33 @@ public class KicsitMozgatoBasz : MonoBehaviour
     public virtual void Start()
     {
         // Keep the start X and Z as the base that the drift snaps back to.
-        this.curX = ((Component)this).transform.position.x;
-        this.curZ = ((Component)this).transform.position.z;
+        this.curX = transform.position.x;
+        this.curZ = transform.position.z;
     }
 
     public virtual void Update()
     {
-        ((Component)this).transform.Translate(
+        transform.Translate(
             0.01f * Time.deltaTime, 
             0, 
             0.01f * Time.deltaTime
         );
 
         // Past the base plus 0.01 on X (0.007 on Z), snap back, giving a small repeating creep.
-        if (((Component)this).transform.position.x > this.curX + 0.01f)
+        if (transform.position.x > this.curX + 0.01f)
         {
-            Vector3 position = ((Component)this).transform.position;
+            Vector3 position = transform.position;
             position.x = this.curX;
 
-            ((Component)this).transform.position = position;
+            transform.position = position;
         }
 
-        if (((Component)this).transform.position.z > this.curZ + 0.007f)
+        if (transform.position.z > this.curZ + 0.007f)
         {
-            Vector3 position2 = ((Component)this).transform.position;
+            Vector3 position2 = transform.position;
             position2.z = this.curZ;
 
-            ((Component)this).transform.position = position2;
+            transform.position = position2;
         }
     }
 }

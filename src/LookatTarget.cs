@@ -10,6 +10,6 @@ public class LookatTarget : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        ((Component)this).transform.LookAt(this.lookatTarget.transform);
+        transform.LookAt(this.lookatTarget.transform);
     }
 }

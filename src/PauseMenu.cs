@@ -52,27 +52,27 @@ public class PauseMenu : MonoBehaviour
         if (!pauseEnabled)
             return;
         // The 250-wide box starts 100 left of centre; on a 1920 screen it spans 860 to 1110.
-        GUI.Box(new Rect((float)(Screen.width / 2 - 100), (float)(Screen.height / 2 - 100), 250f, 200f), "Pause Menu");
-        if (GUI.Button(new Rect((float)(Screen.width / 2 - 100), (float)(Screen.height / 2 - 50), 250f, 50f), "Start Over"))
+        GUI.Box(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 100, 250f, 200f), "Pause Menu");
+        if (GUI.Button(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 50, 250f, 50f), "Start Over"))
             Application.LoadLevel(mainMenuSceneName);
-        if (GUI.Button(new Rect((float)(Screen.width / 2 - 100), (float)(Screen.height / 2), 250f, 50f), "Graphics"))
+        if (GUI.Button(new Rect(Screen.width / 2 - 100, Screen.height / 2, 250f, 50f), "Graphics"))
             showGraphicsDropDown = !showGraphicsDropDown;
-        if (GUI.Button(new Rect((float)(Screen.width / 2 - 100), (float)(Screen.height / 2 + 50), 250f, 50f), "Quit Game"))
+        if (GUI.Button(new Rect(Screen.width / 2 - 100, Screen.height / 2 + 50, 250f, 50f), "Quit Game"))
             Application.Quit();
         // Quality buttons are drawn only while showGraphicsDropDown is set.
         if (!showGraphicsDropDown)
             return;
-        if (GUI.Button(new Rect((float)(Screen.width / 2 + 150), (float)(Screen.height / 2), 250f, 50f), "Fastest"))
+        if (GUI.Button(new Rect(Screen.width / 2 + 150, Screen.height / 2, 250f, 50f), "Fastest"))
             QualitySettings.currentLevel = QualityLevel.Fastest;
-        if (GUI.Button(new Rect((float)(Screen.width / 2 + 150), (float)(Screen.height / 2 + 50), 250f, 50f), "Fast"))
+        if (GUI.Button(new Rect(Screen.width / 2 + 150, Screen.height / 2 + 50, 250f, 50f), "Fast"))
             QualitySettings.currentLevel = QualityLevel.Fast;
-        if (GUI.Button(new Rect((float)(Screen.width / 2 + 150), (float)(Screen.height / 2 + 100), 250f, 50f), "Simple"))
+        if (GUI.Button(new Rect(Screen.width / 2 + 150, Screen.height / 2 + 100, 250f, 50f), "Simple"))
             QualitySettings.currentLevel = QualityLevel.Simple;
-        if (GUI.Button(new Rect((float)(Screen.width / 2 + 150), (float)(Screen.height / 2 + 150), 250f, 50f), "Good"))
+        if (GUI.Button(new Rect(Screen.width / 2 + 150, Screen.height / 2 + 150, 250f, 50f), "Good"))
             QualitySettings.currentLevel = QualityLevel.Good;
-        if (GUI.Button(new Rect((float)(Screen.width / 2 + 150), (float)(Screen.height / 2 + 200), 250f, 50f), "Beautiful"))
+        if (GUI.Button(new Rect(Screen.width / 2 + 150, Screen.height / 2 + 200, 250f, 50f), "Beautiful"))
             QualitySettings.currentLevel = QualityLevel.Beautiful;
-        if (GUI.Button(new Rect((float)(Screen.width / 2 + 150), (float)(Screen.height / 2 + 250), 250f, 50f), "Fantastic"))
+        if (GUI.Button(new Rect(Screen.width / 2 + 150, Screen.height / 2 + 250, 250f, 50f), "Fantastic"))
             QualitySettings.currentLevel = QualityLevel.Fantastic;
         // Escape hides the quality list; this is checked inside OnGUI, which may run several times
         // per frame.

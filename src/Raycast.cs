@@ -106,7 +106,7 @@ public class Raycast : MonoBehaviour
             this.moveThis.transform.position = this.hit.point;
             string name = null;
             
-            name = ((Object)((Component)this.hit.transform).gameObject).name;
+            name = this.hit.transform.gameObject.name;
             
             // Cooldown ticks down only while the mouse ray hits a collider, so reload and fire
             // delay stall otherwise.
@@ -116,7 +116,7 @@ public class Raycast : MonoBehaviour
             {
                 if (name.Contains("Pineapple_Grenade") && grenadeHasBeenLobbed == false)
                 {
-                    ((GrenadeBehavior)((Component)this.hit.rigidbody).gameObject.GetComponent(typeof(GrenadeBehavior))).StartCoroutine_Auto(((GrenadeBehavior)((Component)this.hit.rigidbody).gameObject.GetComponent(typeof(GrenadeBehavior))).lobGrenade());
+                    ((GrenadeBehavior)this.hit.rigidbody.gameObject.GetComponent(typeof(GrenadeBehavior))).StartCoroutine_Auto(((GrenadeBehavior)this.hit.rigidbody.gameObject.GetComponent(typeof(GrenadeBehavior))).lobGrenade());
                     grenadeHasBeenLobbed = true;
                     // The 3-second tween works as a timer: its oncomplete calls
                     // resetGrenadeHasBeenLobbed to allow another lob. It also moves this object's
@@ -130,7 +130,7 @@ public class Raycast : MonoBehaviour
                 else if ((ammo + ammoInClip) <= 0)
                 {
                     this.ammoText.text = "<color=#ff0000ff>**OUT OF AMMO**</color>";
-                    ((Component)this).audio.Stop();
+                    audio.Stop();
                 }
                 else
                 {
@@ -150,7 +150,7 @@ public class Raycast : MonoBehaviour
                     if (ammo > 0)
                     {
                         this.rndNr = Random.Range(0, this.bulletSound.Length);
-                        ((Component)this).audio.PlayOneShot(this.bulletSound[(int)this.rndNr]);
+                        audio.PlayOneShot(this.bulletSound[(int)this.rndNr]);
                     }
                 }
             }
@@ -163,7 +163,7 @@ public class Raycast : MonoBehaviour
         // out-of-ammo branch.
         if (ammo > 0)
         {
-            ((Component)this).audio.PlayOneShot(this.reloadSound);
+            audio.PlayOneShot(this.reloadSound);
             this.ammoText.text = "<color=#ff0000ff>!RELOADING!</color>";
             // Example: capacity 20, 3 in the clip, 10 in reserve. 17 are needed and the reserve
             // would go to -7, so the clip gets 10 (13 in all) and the reserve drops to 0.

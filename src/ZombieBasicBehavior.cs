@@ -45,7 +45,7 @@ public class ZombieBasicBehavior : MonoBehaviour
         BodyCount++;
         bodyCountText.text = "BODY COUNT: " + BodyCount;
         // The one-second delay lets the fall animation play before the object goes.
-        UnityEngine.Object.Destroy(gameObject, (float)1);
+        UnityEngine.Object.Destroy(gameObject, 1);
     }
 
     public virtual void Start()
@@ -169,7 +169,7 @@ public class ZombieBasicBehavior : MonoBehaviour
                 {
                     newZombieState = 7;
                     // Shrinking the collider to zero stops further hits on a dying zombie.
-                    myBoxCollider.size = new Vector3((float)0, (float)0, (float)0);
+                    myBoxCollider.size = new Vector3(0, 0, 0);
                     killZombie(1.3f);
                     // The long cooldown keeps state 7 from rolling again, and so from calling
                     // killZombie again, before Destroy takes effect.
@@ -214,7 +214,7 @@ public class ZombieBasicBehavior : MonoBehaviour
                 else
                 {
                     // Runs at four times the shamble speed.
-                    transform.Translate((float)0, (float)0, ZombieCreator.ZombieVelocity * UnityEngine.Time.deltaTime * 4);
+                    transform.Translate(0, 0, ZombieCreator.ZombieVelocity * UnityEngine.Time.deltaTime * 4);
                     if (!Zombie.animation.IsPlaying("run"))
                     {
                         Zombie.animation.CrossFade("run", 0.1f);
@@ -226,7 +226,7 @@ public class ZombieBasicBehavior : MonoBehaviour
 
             if (zombieState == 1)
             {
-                transform.Translate((float)0, (float)0, ZombieCreator.ZombieVelocity * UnityEngine.Time.deltaTime);
+                transform.Translate(0, 0, ZombieCreator.ZombieVelocity * UnityEngine.Time.deltaTime);
                 if (!Zombie.animation.IsPlaying("shamble"))
                 {
                     audio.clip = moanSounds[UnityEngine.Random.Range(0, moanSounds.Length)];
@@ -239,7 +239,7 @@ public class ZombieBasicBehavior : MonoBehaviour
             Zombie.animation["shamble"].speed = ZombieCreator.ZombieVelocity;
             if (zombieState == 2)
             {
-                transform.Translate((float)0, (float)0, ZombieCreator.ZombieVelocity * UnityEngine.Time.deltaTime);
+                transform.Translate(0, 0, ZombieCreator.ZombieVelocity * UnityEngine.Time.deltaTime);
                 if (!Zombie.animation.IsPlaying("walk"))
                 {
                     audio.clip = moanSounds[UnityEngine.Random.Range(0, moanSounds.Length)];
@@ -254,7 +254,7 @@ public class ZombieBasicBehavior : MonoBehaviour
                 audio.clip = fallSounds[UnityEngine.Random.Range(0, fallSounds.Length)];
                 audio.Play();
                 Zombie.animation.CrossFade("fallToFace", 0.1f);
-                Zombie.animation["fallToFace"].speed = (float)1;
+                Zombie.animation["fallToFace"].speed = 1;
             }
 
             if (zombieState == 4 && !Zombie.animation.IsPlaying("beginToCrawl"))
@@ -262,12 +262,12 @@ public class ZombieBasicBehavior : MonoBehaviour
                 audio.clip = moanSounds[UnityEngine.Random.Range(0, moanSounds.Length)];
                 audio.Play();
                 Zombie.animation.CrossFade("beginToCrawl", 0.1f);
-                Zombie.animation["beginToCrawl"].speed = (float)1;
+                Zombie.animation["beginToCrawl"].speed = 1;
             }
 
             if (zombieState == 5)
             {
-                transform.Translate((float)0, (float)0, ZombieCreator.ZombieVelocity * UnityEngine.Time.deltaTime);
+                transform.Translate(0, 0, ZombieCreator.ZombieVelocity * UnityEngine.Time.deltaTime);
                 if (!Zombie.animation.IsPlaying("crawl"))
                 {
                     audio.clip = moanSounds[UnityEngine.Random.Range(0, moanSounds.Length)];
@@ -283,7 +283,7 @@ public class ZombieBasicBehavior : MonoBehaviour
                 Zombie.animation.CrossFade("standUp", 0.1f);
                 // This sets the crawl speed, not standUp's, leaving the crawl at normal speed for
                 // the next crawl.
-                Zombie.animation["crawl"].speed = (float)1;
+                Zombie.animation["crawl"].speed = 1;
             }
 
             if (zombieState == 7 && !Zombie.animation.IsPlaying("fallBack"))
@@ -347,7 +347,7 @@ public class ZombieBasicBehavior : MonoBehaviour
         }
 
         if (other.name.Contains("KillBox") && !walkingGhost)
-            killZombie((float)0);
+            killZombie(0);
         if (other.tag == "explo")
         {
             UnityEngine.Object.Instantiate(blood, transform.position, transform.rotation);
@@ -372,7 +372,7 @@ public class ZombieBasicBehavior : MonoBehaviour
             }
 
             if (other.tag == "finishLine")
-                killZombie((float)0);
+                killZombie(0);
         }
     }
 }
