@@ -33,10 +33,10 @@ public class KicsitMozgatoBasz : MonoBehaviour
 
         if (transform.position.z > this.curZ + 0.007f)
         {
-            Vector3 position2 = transform.position;
-            position2.z = this.curZ;
+            Vector3 position = transform.position;
+            position.z = this.curZ;
 
-            transform.position = position2;
+            transform.position = position;
         }
     }
 }

@@ -77,7 +77,7 @@ public class Raycast : MonoBehaviour
                     str = str + "<color=#ff0000ff>|</color>";
             }
         }
-        this.ammoText.text = string.Empty + str + " " + ammo.ToString();
+        this.ammoText.text = str + " " + ammo.ToString();
     }
 
     public virtual void Start()
@@ -104,9 +104,7 @@ public class Raycast : MonoBehaviour
         if (Physics.Raycast(ray, out this.hit))
         {
             this.moveThis.transform.position = this.hit.point;
-            string name = null;
-            
-            name = this.hit.transform.gameObject.name;
+            string name = this.hit.transform.gameObject.name;
             
             // Cooldown ticks down only while the mouse ray hits a collider, so reload and fire
             // delay stall otherwise.
@@ -167,15 +165,15 @@ public class Raycast : MonoBehaviour
             this.ammoText.text = "<color=#ff0000ff>!RELOADING!</color>";
             // Example: capacity 20, 3 in the clip, 10 in reserve. 17 are needed and the reserve
             // would go to -7, so the clip gets 10 (13 in all) and the reserve drops to 0.
-            int num1 = clipCapacity - ammoInClip;
-            ammo -= num1;
+            int needed = clipCapacity - ammoInClip;
+            ammo -= needed;
             if (ammo < 0)
             {
-                ammoInClip += num1 + ammo;
+                ammoInClip += needed + ammo;
                 ammo = 0;
             }
             else
-                ammoInClip += num1;
+                ammoInClip += needed;
             // Blocks firing for one second; Update clears reloading once it expires.
             cooldown = 1;
             reloading = true;

@@ -86,7 +86,7 @@ public class ZombieBasicBehavior : MonoBehaviour
         else
         {
             if (HPCD > 0)
-                HPCD = HPCD - UnityEngine.Time.deltaTime;
+                HPCD -= UnityEngine.Time.deltaTime;
             stateChangerCD -= UnityEngine.Time.deltaTime;
             if (!(stateChangerCD >= 0))
             {

@@ -68,11 +68,9 @@ public class ZombieCreator : MonoBehaviour
     {
         UnityEngine.MonoBehaviour.print("resetText");
         ((TextMesh)LevelMessage3DText.GetComponent(typeof(TextMesh))).text = string.Empty;
-        int i = -40;
-        Vector3 vector = LevelMessage3DText.transform.position;
-        vector.z = i;
-        Vector3 vector3 = vector;
-        LevelMessage3DText.transform.position = vector3;
+        Vector3 position = LevelMessage3DText.transform.position;
+        position.z = -40;
+        LevelMessage3DText.transform.position = position;
     }
 
     public virtual void makeGrenade()
@@ -185,7 +183,7 @@ public class ZombieCreator : MonoBehaviour
     {
         audio.PlayOneShot(exploSound);
         rndNr = UnityEngine.Random.Range(0, explodeObjects.Length);
-        UnityEngine.Object.Instantiate(explodeObjects[(int)rndNr], new Vector3(transform.position.x - 0, transform.position.y, transform.position.z + 10), transform.rotation);
+        UnityEngine.Object.Instantiate(explodeObjects[(int)rndNr], new Vector3(transform.position.x, transform.position.y, transform.position.z + 10), transform.rotation);
         iTween.ShakeRotation(thecamera, new Vector3(1.9f, 0.1f, 0.1f), 0.2f);
         // The flag stays on for half a second, set back off by the tween's oncomplete, so zombies
         // in that window die.
