@@ -1,5 +1,5 @@
-// The host's scenes: builds "defaultScene" and "playAgain" as shared/DESIGN.md lays them out, with
-// blank placeholder art that has only a name.
+// The host's scenes: builds "defaultScene" and "playAgain", with blank placeholder art that has
+// only a name.
 using UnityEngine;
 
 public static class Scenes
